@@ -80,6 +80,8 @@ public class MultiplayerWaitForStartScreen : MonoBehaviour {
 			
 			info += otherSessionsInfo;
 			info += "\n";
+			// The joined players' list below starts empty.
+			otherSessionsInfo = string.Empty;
 		}
 
 		// While searching, joining or restarting, only the searching line is shown and all session

@@ -1,0 +1,7 @@
+using System;
+
+[Serializable]
+public class AdMobInterstitialConfig
+{
+    public string unitID = string.Empty;
+}

@@ -1,0 +1,7 @@
+public enum AdsType
+{
+    Reign,
+    AppLovin,
+    AdinCube,
+    num,
+}

@@ -1,0 +1,7 @@
+using System;
+
+[Serializable]
+public class AmazonInterstitialConfig
+{
+    public string applicationKey = string.Empty;
+}

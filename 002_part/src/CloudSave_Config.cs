@@ -1,0 +1,4 @@
+public class CloudSave_Config
+{
+    public static string cloudSaveSceneName = "CloudSave";
+}

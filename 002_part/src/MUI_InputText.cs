@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class MUI_InputText : MonoBehaviour
+{
+    public string text = string.Empty;
+}

@@ -1,0 +1,4 @@
+public class MUI_data
+{
+    public static float scale = 1f;
+}

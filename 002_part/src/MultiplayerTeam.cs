@@ -1,0 +1,5 @@
+public enum MultiplayerTeam
+{
+    TeamA,
+    TeamB,
+}

@@ -1,0 +1,6 @@
+public enum PriorityConfigType
+{
+    Interstitials,
+    Banners,
+    Rewards,
+}

@@ -1,0 +1,9 @@
+public enum SessionState
+{
+    none,
+    searchingLanSession,
+    waitingForSessionsListFromMaster,
+    joiningToSession,
+    restarting,
+    inSession,
+}

@@ -1,0 +1,5 @@
+public enum eMultiGameType
+{
+    eMultiGameTypePvP,
+    eMultiGameTypePvE,
+}

@@ -1,0 +1,7 @@
+using System;
+
+[Serializable]
+public class iOSiAdBannerConfig
+{
+    public Reign.AdGravity position;
+}
