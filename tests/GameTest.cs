@@ -30,6 +30,7 @@ public abstract class GameTest : IDisposable
         Environment.SetEnvironmentVariable("PLAYERPREFS_FILE", prefsFile);
         Platform.steam = Platform.noAds = Platform.noRewardAds = false;
         TouchScreenKeyboard.isSupported = true;
+        Reign.InAppPurchaseManager.SetPurchasedForTest(Player.removeAdsProductID, false);
         SetAndroidVersion(30);
         Scenes.Register();
     }
@@ -86,6 +87,7 @@ public abstract class GameTest : IDisposable
         foreach (var session in Commands.remotes.Values)
             session.Destroy();
         Commands.remotes.Clear();
+        GameConfig.OnConfigDownloaded(Resources.Load<TextAsset>("GameConfig").text);
         EngineHost.Reset();
         File.Delete(prefsFile);
     }
