@@ -5,7 +5,33 @@ using System;
 
 public static class AdinCube
 {
-    static bool interstitialShown, rewardedShown;
+    class TestUnit
+    {
+        bool ready;
+        public bool shown;
+
+        public void Load(Action loaded)
+        {
+            ready = true;
+            loaded?.Invoke();
+        }
+
+        public bool IsReady()
+        {
+            return ready;
+        }
+
+        public void Show(Action shownEvent)
+        {
+            if (!ready)
+                return;
+            ready = false;
+            shown = true;
+            shownEvent?.Invoke();
+        }
+    }
+
+    static readonly TestUnit interstitialUnit = new TestUnit(), rewardedUnit = new TestUnit();
 
     public static void SetAndroidAppKey(string appKey)
     {
@@ -13,27 +39,9 @@ public static class AdinCube
 
     public static class Interstitial
     {
-        static bool ready;
-
-        public static void Init()
-        {
-            ready = true;
-            AdinCubeInterstitialEventManager.OnAdCached?.Invoke();
-        }
-
-        public static bool IsReady()
-        {
-            return ready;
-        }
-
-        public static void Show()
-        {
-            if (!ready)
-                return;
-            ready = false;
-            interstitialShown = true;
-            AdinCubeInterstitialEventManager.OnAdShown?.Invoke();
-        }
+        public static void Init() { interstitialUnit.Load(AdinCubeInterstitialEventManager.OnAdCached); }
+        public static bool IsReady() { return interstitialUnit.IsReady(); }
+        public static void Show() { interstitialUnit.Show(AdinCubeInterstitialEventManager.OnAdShown); }
     }
 
     public static class Banner
@@ -53,39 +61,21 @@ public static class AdinCube
 
     public static class Rewarded
     {
-        static bool ready;
-
-        public static void Fetch()
-        {
-            ready = true;
-            AdinCubeRewardedEventManager.OnAdFetched?.Invoke();
-        }
-
-        public static bool IsReady()
-        {
-            return ready;
-        }
-
-        public static void Show()
-        {
-            if (!ready)
-                return;
-            ready = false;
-            rewardedShown = true;
-            AdinCubeRewardedEventManager.OnAdShown?.Invoke();
-        }
+        public static void Fetch() { rewardedUnit.Load(AdinCubeRewardedEventManager.OnAdFetched); }
+        public static bool IsReady() { return rewardedUnit.IsReady(); }
+        public static void Show() { rewardedUnit.Show(AdinCubeRewardedEventManager.OnAdShown); }
     }
 
     // The player closes the full-screen ad that is up.
     public static void CloseShown()
     {
-        if (interstitialShown)
+        if (interstitialUnit.shown)
             AdinCubeInterstitialEventManager.OnAdHidden?.Invoke();
-        if (rewardedShown) {
+        if (rewardedUnit.shown) {
             AdinCubeRewardedEventManager.OnAdCompleted?.Invoke();
             AdinCubeRewardedEventManager.OnAdHidden?.Invoke();
         }
-        interstitialShown = rewardedShown = false;
+        interstitialUnit.shown = rewardedUnit.shown = false;
     }
 }
 

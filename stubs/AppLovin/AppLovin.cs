@@ -27,11 +27,7 @@ public static class AppLovin
 
     public static void ShowInterstitial()
     {
-        if (!interstitialLoaded)
-            return;
-        interstitialLoaded = false;
-        interstitialShown = true;
-        Send("DISPLAYED");
+        Show(ref interstitialLoaded, ref interstitialShown);
     }
 
     public static void LoadRewardedInterstitial()
@@ -46,10 +42,15 @@ public static class AppLovin
 
     public static void ShowRewardedInterstitial()
     {
-        if (!rewardedLoaded)
+        Show(ref rewardedLoaded, ref rewardedShown);
+    }
+
+    static void Show(ref bool loaded, ref bool shown)
+    {
+        if (!loaded)
             return;
-        rewardedLoaded = false;
-        rewardedShown = true;
+        loaded = false;
+        shown = true;
         Send("DISPLAYED");
     }
 
