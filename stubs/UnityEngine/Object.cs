@@ -85,7 +85,7 @@ namespace UnityEngine
             var component = Attach(new T());
             // As Unity's serializer does, public fields of [Serializable] classes start filled.
             foreach (var f in typeof(T).GetFields(BindingFlags.Instance | BindingFlags.Public))
-                if (f.GetValue(component) == null && f.FieldType.IsDefined(typeof(SerializableAttribute), false)
+                if (f.GetValue(component) == null && !f.IsNotSerialized && f.FieldType.IsDefined(typeof(SerializableAttribute), false)
                     && !typeof(Object).IsAssignableFrom(f.FieldType) && f.FieldType.GetConstructor(Type.EmptyTypes) != null)
                     f.SetValue(component, Activator.CreateInstance(f.FieldType));
             EngineHost.Sync(this);
