@@ -142,11 +142,6 @@ namespace UnityEngine
         public Transform transform { get { return owner.transform; } }
         public override string name { get { return owner.name; } set { owner.name = value; } }
 
-        public T GetComponent<T>() where T : class
-        {
-            return owner.GetComponent<T>();
-        }
-
         public void SendMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
         {
             owner.SendMessage(methodName, value, options);

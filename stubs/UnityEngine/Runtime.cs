@@ -126,12 +126,6 @@ namespace UnityEngine
             Values[key] = value;
             Save();
         }
-
-        public static void DeleteAll()
-        {
-            Values.Clear();
-            Save();
-        }
     }
 
     public static class Application
