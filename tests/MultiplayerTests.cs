@@ -77,7 +77,7 @@ public class MultiplayerTests : GameTest
     public void SessionsListSkipsBadHostsAndShowsTheDownButtonForANewHiddenSession()
     {
         MainMenu();
-        Run("remote-host Bad");
+        Run("remote-host Ann 2 4 3 Brig PvP", "tap JoinSession", "tap Back", "remote-leave Ann", "remote-host Bad");
         for (var i = 1; i <= 7; i++)
             Run("remote-host Host" + i + " 2 4 3 Brig PvP");
         Run("tap JoinSession");
@@ -164,6 +164,10 @@ public class MultiplayerTests : GameTest
         Assert.True(MultiplayerGame.instance.IsLocalPlayerReady());
         Assert.True(Active("TeamA0"));
         Assert.Equal(1, Logged("Error: BroadcastMessage StartBlinkTime has no receiver!"));
+
+        // As the server of a later session, every row's team can be switched.
+        Run("tap Back", "remote-leave Ann", "tap CreateSession", "tap Create", "remote-join Bob Brig", "tap TeamB1");
+        Assert.True(Active("TeamA1"));
     }
 
     [Fact]

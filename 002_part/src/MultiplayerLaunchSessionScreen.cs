@@ -154,13 +154,11 @@ public class MultiplayerLaunchSessionScreen : MonoBehaviour
                 playersShipsTexts[idxLine].text += Trl.Get("tShipType_" + Enum.GetName(typeof(eShipType), shipsList[i].type));
             }
             
-            if(!MultiplayerGame.instance.IsServer() && player.networkNum != MultiplayerGame.instance.LocalPlayerNum())
-            {
-                playersTeamAButtons[idxLine].SetActive(true);
-                playersTeamBButtons[idxLine].SetActive(true);
-                playersTeamAButtons[idxLine].SendMessage("SetEnabled", false);
-                playersTeamBButtons[idxLine].SendMessage("SetEnabled", false);
-            }
+            bool canChangeTeam = MultiplayerGame.instance.IsServer() || player.networkNum == MultiplayerGame.instance.LocalPlayerNum();
+            playersTeamAButtons[idxLine].SetActive(true);
+            playersTeamBButtons[idxLine].SetActive(true);
+            playersTeamAButtons[idxLine].SendMessage("SetEnabled", canChangeTeam);
+            playersTeamBButtons[idxLine].SendMessage("SetEnabled", canChangeTeam);
             playersTeamAButtons[idxLine].SetActive(player.team==MultiplayerTeam.TeamA);
             playersTeamBButtons[idxLine].SetActive(player.team==MultiplayerTeam.TeamB);
         }

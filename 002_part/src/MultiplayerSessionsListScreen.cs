@@ -111,6 +111,7 @@ public class MultiplayerSessionsListScreen :MonoBehaviour
 				lines[i].gameObject.SetActive(false);
 			else if (hosts[firstHostIndex + i].customParams.Length < 2) {
 				Debug.LogError("Invalid customParams in host");
+				lines[i].gameObject.SetActive(false);
 				continue;
 			} else {
 				var mapName = Trl.Get("tNetSessionsLabelMap");
