@@ -178,6 +178,8 @@ namespace Example
                 GameAdsController.OnEnterBannerOff();
             else if (what == "banner-on")
                 GameAdsController.OnLeaveBannerOff();
+            else if (what == "no-fill" || what == "fill")
+                Reign.InterstitialAd.noFill = what == "no-fill";
             else if (what == "removed")
                 GameAdsController.OnHasRemovedAds();
             else if (what == "close") {

@@ -127,6 +127,22 @@ public class AdsTests : GameTest
     }
 
     [Fact]
+    public void AReignInterstitialThatFailedToCacheIsCachedAgainAtTheNextStep()
+    {
+        SetAndroidVersion(10);
+        Config("InterstitialPriorityConfig=* 100 0 0");
+        EngineHost.frameTime = 0.5f;
+        Run("ads no-fill");
+        Start(lateYesterday);
+        EngineHost.Wait(11);
+        Run("ads fill");
+        Assert.False(GameAdsController.IsFullScreenReady());
+        EngineHost.Wait(45);
+        Assert.Equal(2, Logged("Ads: - adReignInterstitial1.Cache"));
+        Assert.True(GameAdsController.IsFullScreenReady());
+    }
+
+    [Fact]
     public void TripInterstitialWaitsTheFirstTripGapThenTheLongerNextGap()
     {
         SetAndroidVersion(10);

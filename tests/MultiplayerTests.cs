@@ -87,6 +87,10 @@ public class MultiplayerTests : GameTest
         Assert.False(Active("ScrollDown"));
         Run("remote-host Late 2 4 3 Brig PvP", "wait 5");
         Assert.True(Active("ScrollDown"));
+        Run("remote-leave Host1", "wait 5");
+        Assert.Equal("Host: Host2", Text("Host"));
+        Run("tap SessionLine(Clone)");
+        Assert.Equal("Host2", Text("Player1"));
     }
 
     [Fact]

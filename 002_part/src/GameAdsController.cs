@@ -1142,6 +1142,7 @@ public class GameAdsController : MonoBehaviour
             OnShowInterstitial(true);
             break;
         case Reign.InterstitialAdEvents.CachingError:
+            reignInterstitialRequested1 = false;
             break;
         case Reign.InterstitialAdEvents.Dismissed:
         case Reign.InterstitialAdEvents.UserLeftApplication:
@@ -1171,6 +1172,7 @@ public class GameAdsController : MonoBehaviour
             OnShowInterstitial(true);
             break;
         case Reign.InterstitialAdEvents.CachingError:
+            reignInterstitialRequested2 = false;
             break;
         case Reign.InterstitialAdEvents.Dismissed:
         case Reign.InterstitialAdEvents.UserLeftApplication:

@@ -50,12 +50,13 @@ public class MultiplayerSessionsListScreen :MonoBehaviour
 				: 0)) < (((hosts) != null
 				? hosts.Count
 				: 0));
-			// Shows the down button only when new hidden hosts appear below the window; the
-			// visible lines are not refilled here.
+			// Shows the down button when new hidden hosts appear below the window; the visible
+			// lines are then refilled, so a line joins the host it shows.
 			if (hostsExists && !lastHostsExists) {
 				buttonScrollDown.SetActive(true);
 				buttonScrollDown.SendMessage("SetEnabled", firstHostIndex + lines.Count < hosts.Count, SendMessageOptions.DontRequireReceiver);
 			}
+			FillHosts(firstHostIndex);
 		}
 		StepScroll();
 	}

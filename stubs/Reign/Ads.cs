@@ -1,6 +1,6 @@
 // Stand-in for the Reign plugin's ads (Reign.AdManager, Reign.InterstitialAdManager): behaves like
-// test ad units. Units are created and load at once; a shown interstitial stays up until the host
-// closes it, as the player's tap on its close button would.
+// test ad units. Units are created and load at once, unless the host sets no fill; a shown
+// interstitial stays up until the host closes it, as the player's tap on its close button would.
 using System;
 
 namespace Reign
@@ -72,8 +72,15 @@ namespace Reign
             this.desc = desc;
         }
 
+        // The network has no ad for the units: each Cache fails until this is cleared.
+        public static bool noFill;
+
         public void Cache()
         {
+            if (noFill) {
+                desc.EventCallback(InterstitialAdEvents.CachingError, "No fill");
+                return;
+            }
             cached = true;
             desc.EventCallback(InterstitialAdEvents.Cached, string.Empty);
         }
