@@ -174,7 +174,6 @@ public class GameAdsController : MonoBehaviour
     /// </summary>
     public void InitializeAds()
     {
-        GameAdsController self_ = this;
         var currentTime = System.DateTime.Now;
         var firstTime = GetFirstCheckDate();
         // The first run stores its time in sortable "s" format. Ads then stay off for the rest of
@@ -207,10 +206,10 @@ public class GameAdsController : MonoBehaviour
         var watchAdsReward = GameIAPShop.IsWatchAdvertisementRewardPossible();
         DevConsole.Log("Ads: IsWatchAdvertisementRewardPossible - " + watchAdsReward);
         if(adsAreActive || watchAdsReward)
-            self_.InitializeAppLovin();
+            InitializeAppLovin();
         if(adsAreActive) {
-            adReignBanner1 = self_.CreateReignBanner(1);
-            adReignInterstitial1 = self_.CreateReignInterstitial(1);
+            adReignBanner1 = CreateReignBanner(1);
+            adReignInterstitial1 = CreateReignInterstitial(1);
         }
         // AdinCube is set up only when Platform.GetAndroidVersion() returns 11 or more.
         if(adsAreActive || watchAdsReward)
@@ -338,7 +337,6 @@ public class GameAdsController : MonoBehaviour
 
     public void Update()
     {
-        GameAdsController self_ = this;
         // A positive initializeDelay postpones InitializeAds and suspends all other work. Start
         // sets it to 0 and initializes at once.
         if(initializeDelay > 0) {
@@ -357,13 +355,13 @@ public class GameAdsController : MonoBehaviour
             if(!reignBannerCalledCreate2) {
                 if(reignBannerCreateCallbackCalled1) {
                     reignBannerCalledCreate2 = true;
-                    adReignBanner2 = self_.CreateReignBanner(2);
+                    adReignBanner2 = CreateReignBanner(2);
                 }
             }
             if(!reignInterstitialCalledCreate2) {
                 if(reignInterstitialCreateCallbackCalled1) {
                     reignInterstitialCalledCreate2 = true;
-                    adReignInterstitial2 = self_.CreateReignInterstitial(2);
+                    adReignInterstitial2 = CreateReignInterstitial(2);
                 }
             }
         }
