@@ -71,7 +71,7 @@ public class MultiplayerSessionsListScreen :MonoBehaviour
 		var o = new Vector3();
 		// Line spacing is the vertical gap from the template's host label to nextLine.
 		var y = nextLine.transform.position.y - firstLine.GetComponent<MultiplayerSessionLine>().host.gameObject.transform.position.y;
-		lineSize = (float) Mathf.Abs(y);
+		lineSize = Mathf.Abs(y);
 		GameObject go = null;
 		for (var i = 0; i < maxLinesCount; i++) {
 			
@@ -123,14 +123,14 @@ public class MultiplayerSessionsListScreen :MonoBehaviour
 				lines[i].host.text = Trl.Get("tNetSessionsLabelHostName") + " " + hosts[firstHostIndex + i].customParams[0];
 				// customParams[1] needs at least five comma-separated fields: map, unused here,
 				// max ships, ship type, game type.
-				var shadowParams = hosts[firstHostIndex + i].customParams[1].Split(","[0]);
-				var mapIdx = UnityBuiltins.parseInt(shadowParams[0]);
-				var gameTypeIdx = ((eMultiGameType) UnityBuiltins.parseInt(shadowParams[4]));
-				var shipType = ((eShipType) UnityBuiltins.parseInt(shadowParams[3]));
+				var sessionParams = hosts[firstHostIndex + i].customParams[1].Split(","[0]);
+				var mapIdx = UnityBuiltins.parseInt(sessionParams[0]);
+				var gameType = ((eMultiGameType) UnityBuiltins.parseInt(sessionParams[4]));
+				var shipType = ((eShipType) UnityBuiltins.parseInt(sessionParams[3]));
 				lines[i].map.text = mapName + " " + Trl.Get("tNetMap_" + mapIdx);
-				lines[i].gameType.text = gameTypeName + " " + Trl.Get("tNetGameType_" + Enum.GetName(typeof(eMultiGameType), gameTypeIdx));
+				lines[i].gameType.text = gameTypeName + " " + Trl.Get("tNetGameType_" + Enum.GetName(typeof(eMultiGameType), gameType));
 				lines[i].playerCount.text = playersCountName + " " + (hosts[firstHostIndex + i].playersCount) + "/" + (hosts[firstHostIndex + i].maxPlayersCount);
-				lines[i].maxShipsCount.text = maxShipsCountName + " " + shadowParams[2];
+				lines[i].maxShipsCount.text = maxShipsCountName + " " + sessionParams[2];
 				lines[i].maxShipType.text = maxShipTypeName + " " + Trl.Get("tShipType_" + Enum.GetName(typeof(eShipType), shipType));
 				lines[i].gameObject.SetActive(true);
 			}
@@ -164,8 +164,7 @@ public class MultiplayerSessionsListScreen :MonoBehaviour
 	float scrollSum;
 	public virtual void  StepScroll()
 	{
-		var offset = default(float);
-		offset = 0f;
+		var offset = 0f;
 		if (MUI_Input.drag)
 			offset = MUI_Input.vDrag.y;
 		var buttonDown = new BoolRef();
@@ -228,8 +227,7 @@ public class MultiplayerSessionsListScreen :MonoBehaviour
 	System.Collections.Generic.List<MultiplayerSessionLine> lines;
 	public virtual void  ScrollLines(int count)
 	{
-		var val = default(int);
-		val = firstHostIndex + count;
+		var val = firstHostIndex + count;
 		if (val < 0)
 			val = 0;
 		// Same clamp as FillHosts; it refills only when the index really changes.
